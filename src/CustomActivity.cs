@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android;
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.Graphics;
+using Android.OS;
+using Android.Runtime;
+using Android.Support.V7.App;
+using Android.Views;
+using Android.Widget;
+using Newtonsoft.Json;
+using Vibration.Model;
+using Xamarin.Essentials;
+
+namespace Vibration
+{
+    [Activity(Label = "@string/app_name", Theme = "@style/AppTheme")]
+    public class CustomActivity : ActivityBase
+    {
+        LinearLayout ScrollView { get; set; }
+
+        /// <summary>
+        /// Maps each row's creation index to its duration in milliseconds.
+        /// </summary>
+        Dictionary<int, long> Dictionary = new Dictionary<int, long>();
+
+        int sourceIndex = 0;
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            Platform.Init(this, savedInstanceState);
+            SetContentView(Resource.Layout.custom_view);
+
+            InitControls();
+            EditRow();
+        }
+
+        void InitControls()
+        {
+            var btnAdd = FindViewById<Button>(Resource.Id.btnAdd);
+            var seekbar = FindViewById<SeekBar>(Resource.Id.seekbar);
+            var btnSave = FindViewById<Button>(Resource.Id.btnSave);
+            ScrollView = FindViewById<LinearLayout>(Resource.Id.ScrollView);
+            btnSave.Click += (s, ee) =>
+            {
+                try
+                {
+                    // An empty pattern is never offered for saving.
+                    if (Dictionary.Count == 0)
+                    {
+                        Toast.MakeText(this, "请录入时间数据", ToastLength.Long).Show();
+                        return;
+                    }
+                    var builder = new Android.Support.V7.App.AlertDialog.Builder(this);
+                    builder.SetTitle("请输入样式名称");
+                    var dialogView = LayoutInflater.Inflate(Resource.Layout.save_edit_view, null);
+                    builder.SetView(dialogView);
+                    builder.SetNeutralButton("取消", (a, b) => { });
+                    // The confirm action is on the negative button and cancel is on the neutral
+                    // one.
+                    builder.SetNegativeButton("确定", (a, b) => 
+                    {
+                        try
+                        {
+                            var txt_name = dialogView.FindViewById<EditText>(Resource.Id.txt_name);
+                            var lists = new List<long>();
+                            // Only the durations are saved, in the dictionary's enumeration order;
+                            // the index keys are dropped.
+                            foreach (var dic in Dictionary)
+                            {
+                                lists.Add(dic.Value);
+                            }
+                            // A return above zero counts as success. A loaded pattern is saved
+                            // through Insert as well.
+                            var result = Database.Instance.Insert(new VibrateData
+                            {
+                                InUsed = false,
+                                VibrateName = txt_name.Text,
+                                VibrateList = lists.ToArray()
+                            }) > 0;
+                            if (result)
+                            {
+                                ScrollView.RemoveAllViews();
+                                // Resetting the map and the counter together makes the next added
+                                // step start again at index 0 as a pause.
+                                Dictionary = new Dictionary<int, long>();
+                                sourceIndex = 0;
+                                Toast.MakeText(this, "保存成功！", ToastLength.Long).Show();
+                            }
+                            else
+                            {
+                                Toast.MakeText(this, "保存失败，请重试！", ToastLength.Long).Show();
+                            }
+                        }
+                        catch(Exception ex)
+                        {
+                            Toast.MakeText(this, ex.Message, ToastLength.Short).Show();
+                        }
+                    });
+                    builder.Show();
+                }
+                catch (Exception ex)
+                {
+                    Toast.MakeText(this, ex.Message, ToastLength.Short).Show();
+                }
+            };
+            btnAdd.Click += (s, ee) =>
+            {
+                try
+                {
+                    // The slider position is used directly as the duration in milliseconds.
+                    var progress = seekbar.Progress;
+                    var v = CreateView(progress);
+                    ScrollView.AddView(v);
+                }
+                catch(Exception ex)
+                {
+                    Toast.MakeText(this, ex.Message, ToastLength.Short).Show();
+                }
+            };
+        }
+
+        void EditRow()
+        {
+            try
+            {
+                // A missing or empty extra means a new pattern. Otherwise the extra is JSON for a
+                // VibrateData.
+                var data = this.Intent.GetStringExtra("VibrateData");
+                if (string.IsNullOrEmpty(data))
+                    return;
+                var model = JsonConvert.DeserializeObject<VibrateData>(data);
+                // Loaded values go through CreateView, so they get indexes 0, 1, 2 in list order.
+                // A null list throws and ends up in the toast below.
+                foreach (var item in model.VibrateList)
+                {
+                    var view = CreateView(item);
+                    ScrollView.AddView(view);
+                }
+            }
+            catch (Exception ex)
+            {
+                Toast.MakeText(this, ex.Message, ToastLength.Short).Show();
+            }
+        }
+
+        LinearLayout CreateView(long value)
+        {
+            // Indexes come from a counter that only grows, so a key is never reused after a delete
+            // and each row's closure can still find its own entry.
+            var index = sourceIndex++;
+            Dictionary.Add(index, value);
+            LinearLayout.LayoutParams lp = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
+            lp.SetMargins(64, 0, 64, 0);
+            lp.Gravity = GravityFlags.Center;
+            LinearLayout layout = new LinearLayout(this)
+            {
+                LayoutParameters = lp,
+                Orientation = Orientation.Horizontal
+            };
+            var txt = new TextView(this)
+            {
+                LayoutParameters = lp,
+                TextAlignment = TextAlignment.Center
+            };
+            // The label is set once from the creation index: even indexes are pause steps and odd
+            // ones vibrate steps, so rows 0, 1, 2 read pause, vibrate, pause.
+            var text = $"{(index % 2 == 0 ? "间隔" : "震动")}：{value}ms";
+            txt.SetText(text, TextView.BufferType.Normal);
+            layout.AddView(txt);
+            var btn = new Button(this);
+            btn.SetBackgroundResource(Resource.Drawable.bg_btn);
+            btn.SetTextColor(Color.White);
+
+            btn.SetWidth(100);
+            btn.SetText("删除", TextView.BufferType.Normal);
+            btn.Click += (s, ee) =>
+            {
+                try
+                {
+                    var builder1 = new Android.Support.V7.App.AlertDialog.Builder(this);
+                    builder1.SetTitle("确定删除该项？");
+                    builder1.SetNeutralButton("取消", (a, b) => { });
+                    builder1.SetNegativeButton("确定", (a, b) => 
+                    {
+                        // Removing both the entry and the row keeps the saved list matching what
+                        // is shown.
+                        Dictionary.Remove(index);
+                        ScrollView.RemoveView(layout);
+                    });
+                    builder1.Show();
+                }
+                catch(Exception ex)
+                {
+                    Toast.MakeText(this, ex.Message, ToastLength.Short).Show();
+                }
+            };
+            layout.AddView(btn);
+            return layout;
+        }
+
+        public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
+        {
+            Platform.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+
+            base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+        }
+    }
+}
