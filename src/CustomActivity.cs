@@ -44,6 +44,9 @@ namespace Vibration
         {
             var btnAdd = FindViewById<Button>(Resource.Id.btnAdd);
             var seekbar = FindViewById<SeekBar>(Resource.Id.seekbar);
+            // 滑块最大值取自配置 MaxValue（毫秒）
+            if (int.TryParse(new SettingDataRepository(this, Database).GetValue("MaxValue"), out var maxValue))
+                seekbar.Max = maxValue;
             var btnSave = FindViewById<Button>(Resource.Id.btnSave);
             ScrollView = FindViewById<LinearLayout>(Resource.Id.ScrollView);
             btnSave.Click += (s, ee) =>
@@ -69,9 +72,9 @@ namespace Vibration
                         {
                             var txt_name = dialogView.FindViewById<EditText>(Resource.Id.txt_name);
                             var lists = new List<long>();
-                            // Only the durations are saved, in the dictionary's enumeration order;
-                            // the index keys are dropped.
-                            foreach (var dic in Dictionary)
+                            // Only the durations are saved, in index order (the order shown); the
+                            // index keys are dropped.
+                            foreach (var dic in Dictionary.OrderBy(x => x.Key))
                             {
                                 lists.Add(dic.Value);
                             }
