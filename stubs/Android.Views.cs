@@ -48,14 +48,7 @@ namespace Android.Views
         {
             public const int WrapContent = -2;
 
-            public LayoutParams(int width, int height)
-            {
-                Width = width;
-                Height = height;
-            }
-
-            public int Width { get; }
-            public int Height { get; }
+            public LayoutParams(int width, int height) { }
         }
     }
 
@@ -89,9 +82,7 @@ namespace Android.Views
 
     public class Window
     {
-        public WindowManagerFlags Flags { get; private set; }
-
-        public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) => Flags = (Flags & ~mask) | (flags & mask);
+        public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) { }
     }
 
     [Flags]

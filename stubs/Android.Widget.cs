@@ -21,12 +21,10 @@ namespace Android.Widget
         public TextView(Context context) : base(context) { }
 
         public string Text { get; set; }
-        public Color TextColor { get; private set; }
-        public int Width { get; private set; }
 
         public void SetText(string text, BufferType type) => Text = text;
-        public void SetTextColor(Color color) => TextColor = color;
-        public void SetWidth(int pixels) => Width = pixels;
+        public void SetTextColor(Color color) { }
+        public void SetWidth(int pixels) { }
 
         public enum BufferType { Normal }
     }
@@ -77,9 +75,8 @@ namespace Android.Widget
             public LayoutParams(int width, int height) : base(width, height) { }
 
             public GravityFlags Gravity { get; set; }
-            public int[] Margins { get; private set; } = new int[4];
 
-            public void SetMargins(int left, int top, int right, int bottom) => Margins = new[] { left, top, right, bottom };
+            public void SetMargins(int left, int top, int right, int bottom) { }
         }
     }
 
