@@ -14,6 +14,7 @@ using Android.Widget;
 Device.Reset();
 var launcher = typeof(Vibration.Database).Assembly.GetTypes().First(x => x.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
 Application.Context.StartActivity(launcher);
+var strings = XElement.Load(Path.Combine(AppContext.BaseDirectory, "Resources", "values", "strings.xml"));
 var toastsShown = 0;
 string line;
 do
@@ -28,7 +29,6 @@ void PrintScreen()
     if (Device.Top != null)
     {
         var label = Device.Top.GetType().GetCustomAttribute<ActivityAttribute>().Label.Split('/')[1];
-        var strings = XElement.Load(Path.Combine(AppContext.BaseDirectory, "Resources", "values", "strings.xml"));
         Console.WriteLine($"== {strings.Elements("string").First(x => (string)x.Attribute("name") == label).Value} ==");
         Console.WriteLine(Show(Device.Top.ContentView));
     }
