@@ -5,7 +5,7 @@ using Java.Lang;
 
 namespace Vibration.Background
 {
-    [Service(Exported = true, Name = "com.garnono.vibration.BackgroundService")]
+    [Service(Exported = false, Name = "com.garnono.vibration.BackgroundService")]
     public class BackgroundService : Service
     {
         private Vibrator Vibrator { get; set; }
