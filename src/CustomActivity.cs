@@ -171,9 +171,9 @@ namespace Vibration
                 LayoutParameters = lp,
                 TextAlignment = TextAlignment.Center
             };
-            // The label is set once from the creation index: even indexes are pause steps and odd
-            // ones vibrate steps, so rows 0, 1, 2 read pause, vibrate, pause.
-            var text = $"{(index % 2 == 0 ? "间隔" : "震动")}：{value}ms";
+            // The label follows the row's position, as the saved pattern does: even positions are
+            // pause steps and odd ones vibrate steps, so rows 0, 1, 2 read pause, vibrate, pause.
+            var text = $"{((Dictionary.Count - 1) % 2 == 0 ? "间隔" : "震动")}：{value}ms";
             txt.SetText(text, TextView.BufferType.Normal);
             layout.AddView(txt);
             var btn = new Button(this);
@@ -192,9 +192,15 @@ namespace Vibration
                     builder1.SetNegativeButton("确定", (a, b) => 
                     {
                         // Removing both the entry and the row keeps the saved list matching what
-                        // is shown.
+                        // is shown; the rows below move up one position, so each is labelled again.
                         Dictionary.Remove(index);
                         ScrollView.RemoveView(layout);
+                        var position = 0;
+                        foreach (var dic in Dictionary.OrderBy(x => x.Key))
+                        {
+                            var label = (TextView)((LinearLayout)ScrollView.GetChildAt(position)).GetChildAt(0);
+                            label.SetText($"{(position++ % 2 == 0 ? "间隔" : "震动")}：{dic.Value}ms", TextView.BufferType.Normal);
+                        }
                     });
                     builder1.Show();
                 }

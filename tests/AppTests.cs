@@ -51,9 +51,10 @@ namespace Vibration.Tests
             Device.Tap("删除", 2);
             Assert.Equal("确定删除该项？", Device.Dialog.Title);
             Device.Tap("确定");
+            Assert.Equal(new[] { "间隔：1500ms", "震动：3000ms" }, Rows());
             seekbar.Progress = 4000;
             Device.Tap("添加");
-            Assert.Equal(new[] { "间隔：1500ms", "间隔：3000ms", "震动：4000ms" }, Rows());
+            Assert.Equal(new[] { "间隔：1500ms", "震动：3000ms", "间隔：4000ms" }, Rows());
 
             Device.Tap("保存");
             Device.Views().OfType<EditText>().Single().Text = "新样式";
