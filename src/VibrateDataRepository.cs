@@ -161,17 +161,18 @@ namespace Vibration
         /// <param name="recover">Recover.</param>
         public bool Save(VibrateData vibrate, out string recover)
         {
-            // Recover is empty unless an existing pattern was updated.
+            // Recover is empty unless an existing pattern was updated and marked InUsed.
             recover = string.Empty;
 
             try
             {
                 if (vibrate.VibrateId.HasValue)
                 {
-                    // Clears InUsed on the currently used pattern before the update, so when the
-                    // saved pattern is marked InUsed it ends up as the only one. Returns the
+                    // When the saved pattern is marked InUsed, clears InUsed on the currently used
+                    // pattern before the update, so it ends up as the only one. Returns the
                     // cleared pattern's name.
-                    recover = Recover();
+                    if (vibrate.InUsed)
+                        recover = Recover();
 
                     return Database.Instance.Update(vibrate) > 0;
                 }

@@ -116,6 +116,13 @@ namespace Vibration.Tests
             Assert.Equal("默认1", recover);
             Assert.Equal(new[] { "默认2" }, repository.VibrateDatas.Where(x => x.InUsed).Select(x => x.VibrateName));
 
+            // Saving a pattern that is not marked leaves the mark where it is.
+            var renamed = JsonConvert.DeserializeObject<VibrateData>(JsonConvert.SerializeObject(repository.VibrateDatas[2]));
+            renamed.VibrateName = "默认3改";
+            Assert.True(repository.Save(renamed, out recover));
+            Assert.Equal(string.Empty, recover);
+            Assert.Equal(new[] { "默认2" }, repository.VibrateDatas.Where(x => x.InUsed).Select(x => x.VibrateName));
+
             Assert.True(repository.Remove(copy.VibrateId.Value));
             Assert.DoesNotContain(repository.VibrateDatas, x => x.VibrateId == copy.VibrateId);
             Assert.False(repository.Remove(999));
