@@ -91,7 +91,7 @@ namespace Vibration
             }
             catch (Exception ex)
             {
-                Toast.MakeText(context, ex.Message, ToastLength.Short);
+                Toast.MakeText(context, ex.Message, ToastLength.Short).Show();
             }
         }
 
@@ -133,7 +133,7 @@ namespace Vibration
             }
             catch (Exception ex)
             {
-                Toast.MakeText(context, $"配置版本信息失败：{ex.Message}", ToastLength.Short);
+                Toast.MakeText(context, $"配置版本信息失败：{ex.Message}", ToastLength.Short).Show();
             }
         }
 

@@ -46,7 +46,7 @@ namespace Vibration
             }
             catch (Exception ex)
             {
-                Toast.MakeText(application.ApplicationContext, ex.Message, ToastLength.Short);
+                Toast.MakeText(application.ApplicationContext, ex.Message, ToastLength.Short).Show();
             }
         }
 

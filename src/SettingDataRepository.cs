@@ -41,7 +41,7 @@ namespace Vibration
             }
             catch (Exception ex)
             {
-                Toast.MakeText(Context, ex.Message, ToastLength.Short);
+                Toast.MakeText(Context, ex.Message, ToastLength.Short).Show();
                 return string.Empty;
             }
         }

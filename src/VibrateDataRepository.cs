@@ -108,8 +108,7 @@ namespace Vibration
             }
             catch (Exception ex)
             {
-                // MakeText without Show displays nothing, so errors here are swallowed silently.
-                Toast.MakeText(Context, ex.Message, ToastLength.Short);
+                Toast.MakeText(Context, ex.Message, ToastLength.Short).Show();
             }
         }
 
@@ -148,7 +147,7 @@ namespace Vibration
             }
             catch (Exception ex)
             {
-                Toast.MakeText(Context, ex.Message, ToastLength.Long);
+                Toast.MakeText(Context, ex.Message, ToastLength.Long).Show();
                 return null;
             }
         }

@@ -56,6 +56,16 @@ namespace Vibration.Tests
         }
 
         [Fact]
+        public void StartWithNoPatternInUseSaysWhy()
+        {
+            Device.Tap("删除", 1);
+            Device.Tap("确定");
+            Device.Tap("开始");
+            Assert.Null(Device.Vibrator.Pattern);
+            Assert.Single(Device.Toasts);
+        }
+
+        [Fact]
         public void DeleteAfterConfirmRemovesThePattern()
         {
             Device.Tap("删除", 3);
