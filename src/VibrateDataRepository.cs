@@ -44,11 +44,11 @@ namespace Vibration
         /// <value>The background receiver.</value>
         private BackgroundReceiver BackgroundReceiver { get; }
 
-        public VibrateDataRepository(Context context, Database connection)
+        public VibrateDataRepository(Context context, Database database)
         {
             // The connection is used through its Instance, so it must be open before any method
             // here runs.
-            Database = connection;
+            Database = database;
             Context = context;
             BackgroundReceiver = new BackgroundReceiver();
             // Load returns null on a database error, so VibrateDatas can be null and later lookups
@@ -99,12 +99,11 @@ namespace Vibration
                 Intent.PutExtra("VibrateList", vibrateData.VibrateList);
                 Context.StartService(Intent);
 
-                var intent = new IntentFilter(Intent.ActionScreenOff);
-                var screenOffNoti = Database.Instance.Table<VibrateData>().FirstOrDefault(x => x.InUsed);
+                var filter = new IntentFilter(Intent.ActionScreenOff);
 
                 // Registering after the service has started ties the screen-off receiver's
                 // lifetime to this Intent; Cancel unregisters it.
-                Context.RegisterReceiver(BackgroundReceiver, intent);
+                Context.RegisterReceiver(BackgroundReceiver, filter);
             }
             catch (Exception ex)
             {
