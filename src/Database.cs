@@ -28,14 +28,14 @@ namespace Vibration
             if (!Directory.Exists(folder))
                 Directory.CreateDirectory(folder);
 
-            var databaseInfo = Path.Combine(folder, "database.db");
+            var databasePath = Path.Combine(folder, "database.db");
 
             // This is checked before opening the connection, because SQLiteConnection creates the
             // file and the check would then always be false.
-            var isFirst = !File.Exists(databaseInfo);
+            var isFirst = !File.Exists(databasePath);
 
             // The true argument stores DateTime values as ticks.
-            Instance = new SQLiteConnection(databaseInfo, true);
+            Instance = new SQLiteConnection(databasePath, true);
 
             // Config must exist before VersionConfigure runs, since the migration steps use it.
             Config = new VersionConfig(this, context);
