@@ -25,7 +25,7 @@ namespace Vibration
         /// <summary>
         /// Maps each row's creation index to its duration in milliseconds.
         /// </summary>
-        Dictionary<int, long> Dictionary = new Dictionary<int, long>();
+        Dictionary<int, long> Durations = new Dictionary<int, long>();
 
         int sourceIndex = 0;
 
@@ -54,7 +54,7 @@ namespace Vibration
                 try
                 {
                     // An empty pattern is never offered for saving.
-                    if (Dictionary.Count == 0)
+                    if (Durations.Count == 0)
                     {
                         Toast.MakeText(this, "请录入时间数据", ToastLength.Long).Show();
                         return;
@@ -74,7 +74,7 @@ namespace Vibration
                             var lists = new List<long>();
                             // Only the durations are saved, in index order (the order shown); the
                             // index keys are dropped.
-                            foreach (var dic in Dictionary.OrderBy(x => x.Key))
+                            foreach (var dic in Durations.OrderBy(x => x.Key))
                             {
                                 lists.Add(dic.Value);
                             }
@@ -91,7 +91,7 @@ namespace Vibration
                                 ScrollView.RemoveAllViews();
                                 // Resetting the map and the counter together makes the next added
                                 // step start again at index 0 as a pause.
-                                Dictionary = new Dictionary<int, long>();
+                                Durations = new Dictionary<int, long>();
                                 sourceIndex = 0;
                                 Toast.MakeText(this, "保存成功！", ToastLength.Long).Show();
                             }
@@ -157,7 +157,7 @@ namespace Vibration
             // Indexes come from a counter that only grows, so a key is never reused after a delete
             // and each row's closure can still find its own entry.
             var index = sourceIndex++;
-            Dictionary.Add(index, value);
+            Durations.Add(index, value);
             LinearLayout.LayoutParams lp = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
             lp.SetMargins(64, 0, 64, 0);
             lp.Gravity = GravityFlags.Center;
@@ -173,7 +173,7 @@ namespace Vibration
             };
             // The label follows the row's position, as the saved pattern does: even positions are
             // pause steps and odd ones vibrate steps, so rows 0, 1, 2 read pause, vibrate, pause.
-            var text = $"{((Dictionary.Count - 1) % 2 == 0 ? "间隔" : "震动")}：{value}ms";
+            var text = $"{((Durations.Count - 1) % 2 == 0 ? "间隔" : "震动")}：{value}ms";
             txt.SetText(text, TextView.BufferType.Normal);
             layout.AddView(txt);
             var btn = new Button(this);
@@ -186,23 +186,23 @@ namespace Vibration
             {
                 try
                 {
-                    var builder1 = new Android.Support.V7.App.AlertDialog.Builder(this);
-                    builder1.SetTitle("确定删除该项？");
-                    builder1.SetNeutralButton("取消", (a, b) => { });
-                    builder1.SetNegativeButton("确定", (a, b) => 
+                    var builder = new Android.Support.V7.App.AlertDialog.Builder(this);
+                    builder.SetTitle("确定删除该项？");
+                    builder.SetNeutralButton("取消", (a, b) => { });
+                    builder.SetNegativeButton("确定", (a, b) => 
                     {
                         // Removing both the entry and the row keeps the saved list matching what
                         // is shown; the rows below move up one position, so each is labelled again.
-                        Dictionary.Remove(index);
+                        Durations.Remove(index);
                         ScrollView.RemoveView(layout);
                         var position = 0;
-                        foreach (var dic in Dictionary.OrderBy(x => x.Key))
+                        foreach (var dic in Durations.OrderBy(x => x.Key))
                         {
                             var label = (TextView)((LinearLayout)ScrollView.GetChildAt(position)).GetChildAt(0);
                             label.SetText($"{(position++ % 2 == 0 ? "间隔" : "震动")}：{dic.Value}ms", TextView.BufferType.Normal);
                         }
                     });
-                    builder1.Show();
+                    builder.Show();
                 }
                 catch(Exception ex)
                 {
