@@ -80,7 +80,7 @@ namespace Vibration
             {
                 // A missing id gives a null row, and Delete then fails into the catch, which
                 // returns false.
-                var setting = Database.Instance.Table<SettingData>().FirstOrDefault((x => x.SettingId == id));
+                var setting = Database.Instance.Table<SettingData>().FirstOrDefault(x => x.SettingId == id);
 
                 return Database.Instance.Delete(setting) > 0;
 
