@@ -173,7 +173,7 @@ namespace Vibration
             };
             // The label follows the row's position, as the saved pattern does: even positions are
             // pause steps and odd ones vibrate steps, so rows 0, 1, 2 read pause, vibrate, pause.
-            var text = $"{((Durations.Count - 1) % 2 == 0 ? "间隔" : "震动")}：{value}ms";
+            var text = StepLabel(Durations.Count - 1, value);
             txt.SetText(text, TextView.BufferType.Normal);
             layout.AddView(txt);
             var btn = new Button(this);
@@ -199,7 +199,7 @@ namespace Vibration
                         foreach (var dic in Durations.OrderBy(x => x.Key))
                         {
                             var label = (TextView)((LinearLayout)ScrollView.GetChildAt(position)).GetChildAt(0);
-                            label.SetText($"{(position++ % 2 == 0 ? "间隔" : "震动")}：{dic.Value}ms", TextView.BufferType.Normal);
+                            label.SetText(StepLabel(position++, dic.Value), TextView.BufferType.Normal);
                         }
                     });
                     builder.Show();
@@ -212,6 +212,11 @@ namespace Vibration
             layout.AddView(btn);
             return layout;
         }
+
+        /// <summary>
+        /// 步骤标签：偶数位置为间隔，奇数位置为震动
+        /// </summary>
+        static string StepLabel(int position, long value) => $"{(position % 2 == 0 ? "间隔" : "震动")}：{value}ms";
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
         {
